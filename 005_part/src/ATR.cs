@@ -7,6 +7,11 @@ namespace ATR
 {
     public partial class ATR : IndicatorInterface
     {
+        public int period;
+
+        public IndicatorBuffer ATRBuffer;
+        public IndicatorBuffer TempBuffer;
+
         public override void OnInit()
         {
             // Вызов SetIndicatorShortName для 

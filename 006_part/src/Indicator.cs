@@ -5,6 +5,16 @@ namespace MACD
 {
     public partial class MACD : IndicatorInterface
     {
+        public int FastEMAPeriod;
+        public int SlowEMAPeriod;
+        public int SMAPeriod;
+        public Applied_Price ApplyToPrice = Applied_Price.PRICE_CLOSE;
+
+        public IndicatorBuffer FastEMA;
+        public IndicatorBuffer SlowEMA;
+        public IndicatorBuffer _MACD;
+        public IndicatorBuffer SMA;
+
         public override void OnInit()
         {
             SetIndicatorShortName.Invoke("MACD");

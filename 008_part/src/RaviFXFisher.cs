@@ -6,6 +6,19 @@ namespace RaviFXFisher
 {
     public partial class RaviFXFisher : IndicatorInterface
     {
+        public int MAfast;
+        public int MAslow;
+        public int MaxBars;
+        public double trigger;
+        public double MAValue;
+        public double IFish;
+
+        public IndicatorBuffer RAVIfxFishBuffer;
+        public IndicatorBuffer LoTrigBuff;
+        public IndicatorBuffer HiTrigBuff;
+        public IndicatorBuffer _MaFast;
+        public IndicatorBuffer _MaSlow;
+
         public RaviFXFisher()
         {
             MAfast = 4;

@@ -10,6 +10,7 @@ namespace AMA
         public int SlowMA = 100;
         public int AMAPeriod = 10;
         public int Shift = 0;
+        public Applied_Price ApplyToPrice = Applied_Price.PRICE_CLOSE;
 
         public IndicatorBuffer AMABuf = new IndicatorBuffer();
 
@@ -21,7 +22,7 @@ namespace AMA
 
             // Set index buffer.
             SetIndexBuffer(0, AMABuf);
-            SetIndexStyle(0, DrawingStyle.Line, Color.Green, LineStyle.Solid, 1);
+            SetIndexStyle(0, DrawingStyle.DRAW_LINE, Color.Green, LineStyle.STYLE_SOLID, 1);
             SetIndexLabel(0, "AMA");
         }
 

@@ -6,6 +6,11 @@ namespace WPR
 {
     public class WPR : IndicatorInterface
     {
+        public int WPRPeriod;
+        public Applied_Price ApplytoPriceParameter = Applied_Price.PRICE_CLOSE;
+
+        public IndicatorBuffer WPRBuffer;
+
         public override void OnInit()
         {
             SetIndicatorShortName("Williams Percent Range");
@@ -15,15 +20,15 @@ namespace WPR
             SetIndexBuffer(0, WPRBuffer);
             SetIndexStyle(
                 0,
-                DrawingStyle.Line,
+                DrawingStyle.DRAW_LINE,
                 Color.Red,
-                LineStyle.Solid,
+                LineStyle.STYLE_SOLID,
                 1
             );
             SetIndexLabel(0, "%R");
 
-            SetLevel(-20, Color.DarkGray, LineStyle.Dot, 1);
-            SetLevel(-80, Color.DarkGray, LineStyle.Dot, 1);
+            SetLevel(-20, Color.DarkGray, LineStyle.STYLE_DOT, 1);
+            SetLevel(-80, Color.DarkGray, LineStyle.STYLE_DOT, 1);
         }
 
         public override void OnCalculate(int index)
@@ -32,14 +37,14 @@ namespace WPR
             highestHigh = Highest(
                 Symbol(),
                 Period(),
-                Series.High,
+                Series.MODE_HIGH,
                 WPRPeriod,
                 index
             );
             lowestLow = Lowest(
                 Symbol(),
                 Period(),
-                Series.Low,
+                Series.MODE_LOW,
                 WPRPeriod,
                 index
             );
