@@ -46,7 +46,7 @@ namespace AMA
                 }
 
                 if (sum != 0)
-                    ER_num = (GetPrice(index) - GetPrice(index + AMAPeriod)) / sum;
+                    ER_num = Math.Abs(GetPrice(index) - GetPrice(index + AMAPeriod)) / sum;
                 else
                     ER_num = 0;
 
