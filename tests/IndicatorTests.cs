@@ -10,7 +10,7 @@ using Xunit;
 public class IndicatorTests
 {
     // Bars oldest first, as (high, low, close); open is the close.
-    static Platform Chart(params (double High, double Low, double Close)[] bars)
+    internal static Platform Chart(params (double High, double Low, double Close)[] bars)
     {
         return new Platform("TEST", bars.Select((b, i) =>
             new IndicatorInterface.Bar(b.Close, b.High, b.Low, b.Close, 0, new DateTime(2024, 1, 1).AddHours(i), i)));

@@ -274,7 +274,12 @@ namespace PinescriptInterface
 
             public static Series operator +(Series Series1, Series Series2)
             {
-                return Series1;
+                var Sum = new Series();
+                for (int i = 0; i < Sum.GetSeriesCount(); i++)
+                {
+                    Sum.set(i, Series1[i] + Series2[i]);
+                }
+                return Sum;
             }
         }
 

@@ -71,7 +71,18 @@ namespace PinescriptInterface
 
         public static color from_gradient(object value, object bottom_value, object top_value, object bottom_color, object top_color)
         {
-            return null;
+            var Value = Convert.ToDouble(value);
+            var Bottom = Convert.ToDouble(bottom_value);
+            var Top = Convert.ToDouble(top_value);
+            var BottomColor = ((color)bottom_color).CurrentColor;
+            var TopColor = ((color)top_color).CurrentColor;
+            if (Value <= Bottom) return new color(BottomColor);
+            if (Value >= Top) return new color(TopColor);
+
+            var Fraction = (Value - Bottom) / (Top - Bottom);
+            int Mix(int From, int To) => (int)Math.Round(From + (To - From) * Fraction);
+            return new color(Color.FromArgb(Mix(BottomColor.A, TopColor.A), Mix(BottomColor.R, TopColor.R),
+                Mix(BottomColor.G, TopColor.G), Mix(BottomColor.B, TopColor.B)));
         }
 
     }

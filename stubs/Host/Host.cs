@@ -8,6 +8,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using IndicatorInterfaceCSharp;
+using StrategyInterfaceCSharp;
 
 namespace Host
 {
@@ -27,6 +28,33 @@ namespace Host
         {
             this.symbol = symbol;
             this.bars = bars.ToArray();
+            Attach();
+        }
+
+        // Points the SDK's static buffer hooks at this chart's storage.
+        void Attach()
+        {
+            IndicatorInterface.InitIndicatorBuffer = buffer =>
+            {
+                buffer.CreateBufferIndicator = CreateStorage;
+                buffer.GetBufferCount = () => bars.Length;
+                buffer.GetBufferValue = GetStorage;
+                buffer.SetBufferValue = SetStorage;
+            };
+            StrategyInterface.InitIndicatorBuffer = buffer =>
+            {
+                buffer.CreateBufferIndicator = CreateStorage;
+                buffer.GetBufferCount = () => bars.Length;
+                buffer.GetBufferValue = GetStorage;
+                buffer.SetBufferValue = SetStorage;
+            };
+            PinescriptInterface.PinescriptInterface.InitSeries = series =>
+            {
+                series.CreateSeries = CreateStorage;
+                series.GetSeriesCount = () => bars.Length;
+                series.GetSeriesValue = GetStorage;
+                series.SetSeriesValue = SetStorage;
+            };
         }
 
         public static Platform Load(string path)
@@ -52,13 +80,7 @@ namespace Host
 
         public IndicatorInterface Run(Type type, Action<IndicatorInterface> inputs = null)
         {
-            IndicatorInterface.InitIndicatorBuffer = buffer =>
-            {
-                buffer.CreateBufferIndicator = CreateStorage;
-                buffer.GetBufferCount = () => bars.Length;
-                buffer.GetBufferValue = GetStorage;
-                buffer.SetBufferValue = SetStorage;
-            };
+            Attach();
             var indicator = (IndicatorInterface)Activator.CreateInstance(type);
             inputs?.Invoke(indicator);
             ShortName = type.Name;
@@ -90,6 +112,27 @@ namespace Host
                 indicator.OnCalculate(index);
             }
             return indicator;
+        }
+
+        // Runs a Pine script: fills its price series from the bars and calls Calculate once.
+        public T RunScript<T>() where T : PinescriptInterface.PinescriptInterface, new()
+        {
+            Attach();
+            var script = new T();
+            script.open = Fill(position => bars[position].Open);
+            script.high = Fill(position => bars[position].High);
+            script.low = Fill(position => bars[position].Low);
+            script.close = Fill(position => bars[position].Close);
+            script.bar_index = Fill(position => position);
+            script.Calculate();
+            return script;
+        }
+
+        PinescriptInterface.PinescriptInterface.Series Fill(Func<int, double> value)
+        {
+            var series = new PinescriptInterface.PinescriptInterface.Series();
+            storage[storage.Count - 1] = Enumerable.Range(0, bars.Length).Select(value).ToArray();
+            return series;
         }
 
         public void Write(TextWriter output)
