@@ -131,6 +131,7 @@ namespace Host
         PinescriptInterface.PinescriptInterface.Series Fill(Func<int, double> value)
         {
             var series = new PinescriptInterface.PinescriptInterface.Series();
+            // The series was just given the newest storage: fill it, oldest bar first.
             storage[storage.Count - 1] = Enumerable.Range(0, bars.Length).Select(value).ToArray();
             return series;
         }
@@ -231,18 +232,17 @@ namespace Host
                 return 0;
             }
             double current = AppliedPrice(index, price);
-            double sma = window.Average(i => AppliedPrice(i, price));
             switch (method)
             {
                 case IndicatorInterface.MA_Method.MODE_EMA:
                     return previous == 0 ? current : previous + 2.0 / (period + 1) * (current - previous);
-                case IndicatorInterface.MA_Method.MODE_SMMA:
-                    return previous == 0 ? sma : (previous * (period - 1) + current) / period;
+                case IndicatorInterface.MA_Method.MODE_SMMA when previous != 0:
+                    return (previous * (period - 1) + current) / period;
                 case IndicatorInterface.MA_Method.MODE_LWMA:
                     return window.Sum(i => (period - i + index) * AppliedPrice(i, price)) / window.Sum(i => period - i + index);
-                default:
-                    return sma;
             }
+            // SMA, and the SMMA's first value.
+            return window.Average(i => AppliedPrice(i, price));
         }
 
         double TrueRange(int index)
