@@ -16,11 +16,18 @@ public class SdkTests
     {
         var bottom = new color(0, 100, 200, 255);
         var top = new color(200, 0, 100, 51);
-        Assert.Equal((0, 100, 200, 100), Channels(color.from_gradient(0, 0, 10.0, bottom, top)));
-        Assert.Equal((200, 0, 100, 20), Channels(color.from_gradient(10f, 0, 10, bottom, top)));
-        Assert.Equal((100, 50, 150, 60), Channels(color.from_gradient(5.0, 0L, 10, bottom, top)));
-        Assert.Equal((0, 100, 200, 100), Channels(color.from_gradient(-3, 0, 10, bottom, top)));
-        Assert.Equal((200, 0, 100, 20), Channels(color.from_gradient(12m, 0, 10, bottom, top)));
+        Assert.Equal((0, 100, 200, 0), Channels(color.from_gradient(0, 0, 10.0, bottom, top)));
+        Assert.Equal((200, 0, 100, 80), Channels(color.from_gradient(10f, 0, 10, bottom, top)));
+        Assert.Equal((100, 50, 150, 40), Channels(color.from_gradient(5.0, 0L, 10, bottom, top)));
+        Assert.Equal((0, 100, 200, 0), Channels(color.from_gradient(-3, 0, 10, bottom, top)));
+        Assert.Equal((200, 0, 100, 80), Channels(color.from_gradient(12m, 0, 10, bottom, top)));
+    }
+
+    [Fact]
+    public void NewTakesTransparencyZeroAsOpaque()
+    {
+        Assert.Equal((255, 82, 82, 0), Channels(color.New(color.red, 0)));
+        Assert.Equal((255, 0, 0, 20), Channels(color.New("#FF0000", 20)));
     }
 
     class Sum : PinescriptInterface.PinescriptInterface
@@ -52,5 +59,19 @@ public class SdkTests
         buffer[2] = 3;
         buffer[3] = 9;      // past the oldest bar: not written
         Assert.Equal(new double[] { 1, 0, 3, 0 }, Enumerable.Range(0, 4).Select(i => buffer[i]));
+    }
+
+    class Trader : StrategyInterface
+    {
+    }
+
+    [Fact]
+    public void OrderModifyPassesAFractionalTakeProfit()
+    {
+        double TakeProfit = 0;
+        var trader = new Trader();
+        trader.OrderModify = (Ticket, Price, StopLoss, Level, Expiration, ArrowColor) => { TakeProfit = Level; return true; };
+        trader.OrderModify(7, TakeProfit: 1.2345);
+        Assert.Equal(1.2345, TakeProfit);
     }
 }

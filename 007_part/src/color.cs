@@ -23,14 +23,14 @@ namespace PinescriptInterface
 
         public static color New(color c,int transparency)
         {
-            var a = Math.Max(0, Math.Min(255, transparency * 255 / 100));
+            var a = Math.Max(0, Math.Min(255, 255 - transparency * 255 / 100));
             var NewColor = Color.FromArgb(a, c.CurrentColor);
             return new color(NewColor);
         }
 
         public static color New(string ColorString, int transparency)
         {
-            var a = Math.Max(0, Math.Min(255, transparency * 255 / 100));
+            var a = Math.Max(0, Math.Min(255, 255 - transparency * 255 / 100));
             var NewColor = Color.FromArgb(a, ColorTranslator.FromHtml(ColorString));
             return new color(NewColor);
         }
@@ -59,7 +59,7 @@ namespace PinescriptInterface
         public static int b(color c) => c.CurrentColor.B;
         public static int t(color c)
         {
-            var FractionAlpha = (int)c.CurrentColor.A;
+            var FractionAlpha = 255 - (int)c.CurrentColor.A;
             var TransparentPercent = (FractionAlpha * 100)/255;
             return TransparentPercent;
         }

@@ -206,7 +206,7 @@ namespace StrategyInterfaceCSharp
         );
 
         public OrderModifyMethod OrderModify;
-        public delegate bool OrderModifyMethod(int Ticket, double Price = -1, double StopLoss = -1, int TakeProfit = -1,
+        public delegate bool OrderModifyMethod(int Ticket, double Price = -1, double StopLoss = -1, double TakeProfit = -1,
             DateTime? Expiration = null,
             Color? ArrowColor = null
         );
