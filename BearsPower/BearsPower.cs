@@ -34,7 +34,7 @@ namespace BearsPower
         /// </summary>
         public override void OnCalculate(int index)
         {
-            double ma = this.GetMA(
+            this.Buffer[index] = this.GetMA(
                 this.Symbol(),
                 this.Period(),
                 index,
@@ -43,8 +43,6 @@ namespace BearsPower
                 IndicatorInterface.MA_Method.MODE_EMA,
                 IndicatorInterface.Applied_Price.PRICE_CLOSE,
                 Buffer[index + 1]);
-
-            this.Buffer[index] = ma;
 
             Bears[index] = this.Low(index) - Buffer[index];
         }

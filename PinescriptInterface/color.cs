@@ -59,9 +59,8 @@ namespace PinescriptInterface
         public static int b(color c) => c.CurrentColor.B;
         public static int t(color c)
         {
-            var FractionAlpha = 255 - (int)c.CurrentColor.A;
-            var TransparentPercent = (FractionAlpha * 100)/255;
-            return TransparentPercent;
+            var InverseAlpha = 255 - c.CurrentColor.A;
+            return (InverseAlpha * 100)/255;
         }
 
         public static color rgb(int r,int g,int b) 

@@ -69,11 +69,11 @@ namespace ZigZag
                         zzH[shift] = 0.0;
                         zzL[shift] = 0.0;
 
-                        back = (int)iLowest(Symbol(), Period(), IndicatorInterfaceCSharp.IndicatorInterface.Series.MODE_LOW, Depth + 1, shift);
+                        back = iLowest(Symbol(), Period(), Series.MODE_LOW, Depth + 1, shift);
 
                         curlow = Low(back);
 
-                        res = (int)iHighest(Symbol(), Period(), IndicatorInterfaceCSharp.IndicatorInterface.Series.MODE_HIGH, Depth + 1, shift);
+                        res = iHighest(Symbol(), Period(), Series.MODE_HIGH, Depth + 1, shift);
 
                         curhigh = High(res);
 
