@@ -39,20 +39,20 @@ namespace AMA
             }
             else
             {
-                double ER_num = 0, sum = 0, SC;
+                double ER = 0, sum = 0, SC;
                 for (int i = 0; i < AMAPeriod; i++)
                 {
                     sum += Math.Abs(GetPrice(index + i) - GetPrice(index + i + 1));
                 }
 
                 if (sum != 0)
-                    ER_num = Math.Abs(GetPrice(index) - GetPrice(index + AMAPeriod)) / sum;
+                    ER = Math.Abs(GetPrice(index) - GetPrice(index + AMAPeriod)) / sum;
                 else
-                    ER_num = 0;
+                    ER = 0;
 
                 double fastCoef = 2.0 / (FastMA + 1);
                 double slowCoef = 2.0 / (SlowMA + 1);
-                SC = ER_num * (fastCoef - slowCoef) + slowCoef;
+                SC = ER * (fastCoef - slowCoef) + slowCoef;
                 AMABuf[index] = AMABuf[index + 1] + SC * SC * (GetPrice(index) - AMABuf[index + 1]);
             }
         }

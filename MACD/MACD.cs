@@ -33,15 +33,15 @@ namespace MACD
 
         public override void OnCalculate(int index)
         {
-            var x = 2.0 / (FastEMAPeriod + 1);
+            var alpha = 2.0 / (FastEMAPeriod + 1);
             if (index == (Bars.Invoke() - 1))
                 FastEMA[index] = GetAppliedPrice.Invoke(Symbol.Invoke(), Period.Invoke(), index, ApplyToPrice);
-            else FastEMA[index] = FastEMA[index + 1] + x * (GetAppliedPrice.Invoke(Symbol.Invoke(), Period.Invoke(), index, ApplyToPrice) - FastEMA[index + 1]);
+            else FastEMA[index] = FastEMA[index + 1] + alpha * (GetAppliedPrice.Invoke(Symbol.Invoke(), Period.Invoke(), index, ApplyToPrice) - FastEMA[index + 1]);
 
-            x = 2.0 / (SlowEMAPeriod + 1);
+            alpha = 2.0 / (SlowEMAPeriod + 1);
             if (index == (Bars.Invoke() - 1))
                 SlowEMA[index] = GetAppliedPrice.Invoke(Symbol.Invoke(), Period.Invoke(), index, ApplyToPrice);
-            else SlowEMA[index] = SlowEMA[index + 1] + x * (GetAppliedPrice.Invoke(Symbol.Invoke(), Period.Invoke(), index, ApplyToPrice) - SlowEMA[index + 1]);
+            else SlowEMA[index] = SlowEMA[index + 1] + alpha * (GetAppliedPrice.Invoke(Symbol.Invoke(), Period.Invoke(), index, ApplyToPrice) - SlowEMA[index + 1]);
 
             _MACD[index] = FastEMA[index] - SlowEMA[index];
 
