@@ -57,7 +57,7 @@ namespace RaviFXFisher
 
             double fast = GetMA(Symbol(), Period(), index, 0, MAfast, IndicatorInterface.MA_Method.MODE_LWMA, IndicatorInterface.Applied_Price.PRICE_TYPICAL, _MaFast[index + 1]);
             double slow = GetMA(Symbol(), Period(), index, 0, MAslow, IndicatorInterface.MA_Method.MODE_LWMA, IndicatorInterface.Applied_Price.PRICE_TYPICAL, _MaSlow[index + 1]);
-            MAValue = 100 * (fast - slow) * iATR(Symbol(), 0, MAfast, index) / slow / iATR(Symbol(), 0, MAslow, index);
+            MAValue = 100 * (fast - slow) * iATR(Symbol(), (int)Timeframe.PERIOD_CURRENT, MAfast, index) / slow / iATR(Symbol(), (int)Timeframe.PERIOD_CURRENT, MAslow, index);
             IFish = (Math.Exp(2 * MAValue) - 1) / (Math.Exp(2 * MAValue) + 1);
             RAVIfxFishBuffer[index] = IFish;
             LoTrigBuff[index] = -trigger;

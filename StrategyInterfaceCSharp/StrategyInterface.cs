@@ -337,8 +337,8 @@ namespace StrategyInterfaceCSharp
             PERIOD_M5 = 5,
             PERIOD_M15 = 15,
             PERIOD_M30 = 30,
-            PERIOD_H1 = 0x3c,
-            PERIOD_H4 = 0xf0,
+            PERIOD_H1 = 60,
+            PERIOD_H4 = 240,
             PERIOD_D1 = 1440,
             PERIOD_W1 = 10080,
             PERIOD_MN1 = 43200
